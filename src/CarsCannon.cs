@@ -186,6 +186,7 @@ public class CarsCannon : MonoBehaviour
 		yield return new WaitForSecondsRealtime(1.1f);
 		BoardManager.Instance.ShowBoard(BoardManager.Board.mainMenu);
 		yield return new WaitForSecondsRealtime(0.1f);
+		RateMeController.Instance.TryShow();
 		// Input is enabled here only when no daily bonus is shown; otherwise this coroutine leaves
 		// allowInput false.
 		if(!DailyBonusManager.Instance.InitDailyBonus())

@@ -139,6 +139,7 @@ public class DailyBonusManager : MonoBehaviour
     void ShowDailyBonus()
     {
         InitBoard();
+        BoardManager.Instance.ShowBoard(BoardManager.Board.dailyBonus);
     }
 	
 	/// <summary>

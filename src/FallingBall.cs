@@ -187,7 +187,7 @@ public class FallingBall : MonoBehaviour
         // A coin is handled first and ends the method.
         if(coin != null)
         {
-            coin.PickUp();
+            coin.PickUp(1);
             return;
         }
 

@@ -75,6 +75,7 @@ public class ResultScreenController : MonoBehaviour {
 		LevelManager.Instance.ResetChunkIndicators ();
 		yield return new WaitForSecondsRealtime (0.75f);
         FallingBallSfxManager.Instance.PlaySound(FallingBallSfxManager.ClipType.levelWin);
+        LevelWinParticles.Instance.Show();
 		resultScreenAnim.ShowAnim ();
 	}
 

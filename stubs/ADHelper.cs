@@ -1,0 +1,101 @@
+// Stand-in for the ad SDK bridge (ADHelper, and ADInterface that PluginsBinding implements). No ad
+// network is reached: an ad "loads" at once when asked for, unless a test has set fill to false,
+// and "plays" at once, reporting through the listener as the SDK would.
+using UnityEngine;
+
+public interface ADInterface
+{
+    void OnSdkInitialized(bool isSucc, string msg);
+    void OnInterstitialLoaded(string adUnitId);
+    void OnInterstitialDisplayed(string adUnitId);
+    void OnInterstitialDismissed(string adUnitId);
+    void OnRewardedAdLoaded(string adUnitId);
+    void OnRewardedAdDisplayed(string adUnitId);
+    void OnRewardedAdReceived(string adUnitId);
+    void OnRewardedAdClosed(string adUnitId);
+    void OnRewardedAdFailedToDisplay(string adUnitId, string err);
+}
+
+public static class ADHelper
+{
+    /// <summary>Whether the network has ads. With false (tests only) nothing loads, and a loaded ad
+    /// fails to display.</summary>
+    public static bool fill = true;
+
+    static ADInterface listener;
+    static bool interstitialLoaded;
+    static bool rewardedLoaded;
+    static bool bannerShown;
+
+    public static bool IsBannerShown => bannerShown;
+
+    public static void Init(ADInterface adListener)
+    {
+        Debug.Log("ADHelper.Init");
+        listener = adListener;
+        interstitialLoaded = rewardedLoaded = false;
+        listener.OnSdkInitialized(true, "stand-in");
+    }
+
+    public static void Cache(string kind)
+    {
+        Debug.Log("ADHelper.Cache " + kind + (fill ? ": loaded" : ": no fill"));
+        if (!fill || listener == null)
+            return;
+        if (kind == "Interstitial")
+        {
+            interstitialLoaded = true;
+            listener.OnInterstitialLoaded(kind);
+        }
+        else if (kind == "Rewarded")
+        {
+            rewardedLoaded = true;
+            listener.OnRewardedAdLoaded(kind);
+        }
+    }
+
+    public static bool HasRewardedVideo() => rewardedLoaded;
+
+    public static bool ShowRewardedVideo(string placement)
+    {
+        bool play = rewardedLoaded && fill;
+        rewardedLoaded = false;
+        Debug.Log("ADHelper.ShowRewardedVideo: " + (play ? "played" : "failed"));
+        if (!play)
+        {
+            listener?.OnRewardedAdFailedToDisplay("Rewarded", "no ad loaded");
+            return false;
+        }
+        listener.OnRewardedAdDisplayed("Rewarded");
+        listener.OnRewardedAdReceived("Rewarded");
+        listener.OnRewardedAdClosed("Rewarded");
+        return true;
+    }
+
+    public static bool ShowInterstitial(string placement)
+    {
+        bool play = interstitialLoaded && fill;
+        interstitialLoaded = false;
+        Debug.Log("ADHelper.ShowInterstitial " + placement + ": " + (play ? "played" : "none"));
+        if (!play)
+            return false;
+        listener.OnInterstitialDisplayed("Interstitial");
+        listener.OnInterstitialDismissed("Interstitial");
+        return true;
+    }
+
+    public static bool ShowBanner()
+    {
+        Debug.Log("ADHelper.ShowBanner");
+        bannerShown = true;
+        return true;
+    }
+
+    public static void HideBanner()
+    {
+        Debug.Log("ADHelper.HideBanner");
+        bannerShown = false;
+    }
+
+    public static bool IsReview() => false;
+}

@@ -1,0 +1,14 @@
+// Stand-in for CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs, an anti-cheat prefs library: the
+// values are kept in PlayerPrefs under the same keys, without obscuring them.
+using UnityEngine;
+
+namespace CodeStage.AntiCheat.ObscuredTypes
+{
+    public static class ObscuredPrefs
+    {
+        public static int GetInt(string key, int defaultValue = 0) => PlayerPrefs.GetInt(key, defaultValue);
+        public static void SetInt(string key, int value) => PlayerPrefs.SetInt(key, value);
+        public static string GetString(string key, string defaultValue = "") => PlayerPrefs.GetString(key, defaultValue);
+        public static void SetString(string key, string value) => PlayerPrefs.SetString(key, value);
+    }
+}

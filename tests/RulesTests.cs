@@ -1,0 +1,48 @@
+// Rules the jobs rest on, through the game's own classes in the built scenes.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class RulesTests
+{
+    [Fact]
+    public void ParkingGivesPlacesInOrderRollsBackAndKnowsTheLast()
+    {
+        Play.Start();
+        Parking parking = Play.Platform(1).parking;
+        Assert.Equal(6, parking.currentParkingPlacesTrans.Length);
+        for (int i = 0; i < 5; i++)
+        {
+            Assert.Same(parking.currentParkingPlacesTrans[i], parking.GetTargetParkingPlaceTrans());
+            Assert.False(parking.LastParkingPlace());
+            parking.SwitchToNextParkingPlace();
+        }
+        Assert.True(parking.LastParkingPlace());
+        parking.SwitchToNextParkingPlace();
+        Assert.Null(parking.GetTargetParkingPlaceTrans());
+
+        parking.RollbackParkingPlace(2);
+        Assert.Same(parking.currentParkingPlacesTrans[4], parking.GetTargetParkingPlaceTrans());
+        Assert.False(parking.LastParkingPlace());
+    }
+
+    [Fact]
+    public void CoinTotalIsKeptBetweenRunsButThisRunsCountsAreNot()
+    {
+        string prefs = Play.Start();
+        CurrencyManager.Instance.AddCoin(30, true);
+        CurrencyManager.Instance.AddCoin(20);
+        CurrencyManager.Instance.SpendCoint(5);
+        CurrencyManager.Instance.AddNearMiss();
+        Assert.Equal(45, CurrencyManager.Instance.coinsValue);
+        Assert.Equal(30, CurrencyManager.Instance.currentCoins);
+        Assert.Equal(1, CurrencyManager.Instance.currentMisses);
+        Assert.Equal("45", Play.Text("Board_MainMenu", "Text Coins"));
+
+        Play.Start(prefs);
+        Assert.Equal(45, CurrencyManager.Instance.coinsValue);
+        Assert.Equal(0, CurrencyManager.Instance.currentCoins);
+        Assert.Equal("45", Play.Text("Board_MainMenu", "Text Coins"));
+    }
+}
