@@ -84,8 +84,9 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// 32 places facing +z in four columns (x -4, 4, -8, 8), eight rows from z 40, six apart. The
-    /// order of each size fills a row, inner columns first, before the next.
+    /// 32 places facing +z in four columns (x -4, 4, -8, 8), eight rows from z 40 to 82. Every size
+    /// fills the rows from the one nearest the organizer back, inner columns first, so the parked
+    /// cars reach the organizer soon after they set off.
     /// </summary>
     static Parking BuildParking(Transform platform, bool moving)
     {
@@ -109,7 +110,7 @@ public static partial class Scenes
             }
         }
         var order = new List<string>();
-        for (int row = 0; row < 8; row++)
+        for (int row = 7; row >= 0; row--)
             for (int column = 0; column < 4; column++)
                 order.Add((column * 8 + row).ToString());
         int[] sizes = { 2, 6, 10, 14, 16, 20, 24, 28, 32 };

@@ -236,8 +236,9 @@ public static partial class Scenes
         });
 
         var back = Control("Button Back", board.transform, -350, -850, shop.ButtonSliderBack);
-        var buy = Control("Button BuyRandom", board.transform, 0, -600, shop.ButtonBuyRandom);
-        shop.buyRandomButton = buy.GetComponent<Button>();
+        var bottom = Panel("Bottom", board.transform, -600, Dir.down);
+        Button buy = ButtonAt("Button BuyRandom", bottom.transform, 0, 0, shop.ButtonBuyRandom);
+        shop.buyRandomButton = buy;
         shop.unlockRandomButtonObject = buy.gameObject;
         buy.gameObject.AddComponent<ScaleAnim>();
         shop.pageUnlockRandomButtonTxt = Label("Text Price", buy.transform, 20);
@@ -247,8 +248,8 @@ public static partial class Scenes
         shop.buyRandomButtonShine = Shine(buy.transform);
         var watch = Control("Button WatchAd", board.transform, 350, -850, shop.ButtonWatchAd);
         shop.videoForCoinsButtonShine = Shine(watch.transform);
-        board.guiRectAnims = new[] { top };
-        board.controllsAnims = new[] { back, buy, watch };
+        board.guiRectAnims = new[] { top, bottom };
+        board.controllsAnims = new[] { back, watch };
         return board;
     }
 

@@ -10,19 +10,29 @@ using Xunit;
 
 public static class Play
 {
-    /// <summary>A fresh start: new prefs file unless one is given, the scenes built, run to the menu.</summary>
-    public static string Start(string prefs = null, float seconds = 3f, int seed = 1)
+    /// <summary>A fresh start: a new prefs file unless one is given, the ad stand-in's fill, the
+    /// scenes built, run to the menu.</summary>
+    public static string Start(string prefs = null, float seconds = 3f, bool fill = true)
     {
         prefs ??= Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
         Environment.SetEnvironmentVariable("PLAYER_PREFS", prefs);
         Engine.Reset();
-        UnityEngine.Random.InitState(seed);
-        ADHelper.fill = true;
+        UnityEngine.Random.InitState(1);
+        ADHelper.fill = fill;
         Scenes.Register();
         SceneManager.LoadScene("Main");
         Engine.Run(seconds);
         return prefs;
     }
+
+    /// <summary>From the menu: both cars of the first platform, until the second platform takes input.</summary>
+    public static readonly string[] FirstPlatform = { "tap", "wait 0.5", "tap", "wait 5.55" };
+
+    /// <summary>From the menu: the first platform, then a car into the second platform's crossing train.</summary>
+    public static readonly string[] Crash = { "tap", "wait 0.5", "tap", "wait 10", "tap", "wait 2" };
+
+    /// <summary>From the menu: every platform of the first level, each burst while its train is away.</summary>
+    public static readonly string[] Win = { "tap", "wait 0.5", "tap", "wait 5.55", "hold 0.9", "wait 4.65", "hold 1.6", "wait 4.35", "hold 2.2", "wait 3.5" };
 
     public static void Do(params string[] commands)
     {
@@ -33,6 +43,18 @@ public static class Play
     public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
     public static BoardManager.Board Board => BoardManager.Instance.CurrentBoard;
+
+    public static Car[] Cars => CarsCannon.Instance.GetComponentsInChildren<Car>(true);
+
+    /// <summary>Runs frame by frame until the condition holds, at most the given seconds.</summary>
+    public static void Until(Func<bool> condition, float seconds = 10f)
+    {
+        for (int i = 0; i < seconds * 60 && !condition(); i++)
+            Engine.Step();
+        Assert.True(condition());
+    }
+
+    public static bool Active(string name) => GameObject.Find(name) != null;
 
     public static LevelPlatform Platform(int index) => Find<ScenePrefabsManager>().levelPlatforms[index];
 

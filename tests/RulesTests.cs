@@ -45,4 +45,41 @@ public class RulesTests
         Assert.Equal(0, CurrencyManager.Instance.currentCoins);
         Assert.Equal("45", Play.Text("Board_MainMenu", "Text Coins"));
     }
+
+    [Fact]
+    public void WithoutAVideoTheContinuePopupShowsTheStatsAndNoThanks()
+    {
+        Play.Start(fill: false);
+        Play.Do(Play.Crash);
+        Assert.Equal(BoardManager.Board.continueGamePopup, Play.Board);
+        Assert.True(Play.Active("Stats"));
+        Assert.True(Play.Active("Button NoThanks"));
+        Assert.False(Play.Active("Button Continue"));
+        Assert.False(Play.Active("TimerCircle"));
+    }
+
+    [Fact]
+    public void AFailedVideoRestartsTheContinueCountdown()
+    {
+        Play.Start();
+        Play.Do(Play.Crash);
+        Play.Do("wait 2");
+        Assert.InRange(ContinueGameController.Instance.gameoverPopupTimer.fillAmount, 0.5f, 0.8f);
+        ADHelper.fill = false;
+        Play.Do("click Button Continue");
+        Assert.Equal(BoardManager.Board.continueGamePopup, Play.Board);
+        Assert.False(GameManager.Instance.gameIsRunning);
+        Assert.InRange(ContinueGameController.Instance.gameoverPopupTimer.fillAmount, 0.95f, 1f);
+    }
+
+    [Fact]
+    public void ABestScoreIsSavedOnlyWhenHigher()
+    {
+        Play.Start();
+        PlayerPrefs.SetInt("BestScore", 100000);
+        Play.Do(Play.Win);
+        Play.Do("wait 4");
+        Assert.True(PointsManager.Instance.points > 32);
+        Assert.Equal(100000, PlayerPrefs.GetInt("BestScore"));
+    }
 }
