@@ -163,8 +163,8 @@ public static partial class Scenes
         var shopButton = Control("Button Shop", board.transform, -300, -850, game.ButtonShowShop);
         shop.shopButtonTexts = new[] { Label("Text ShopCount", shopButton.transform, 0) };
         var sound = Control("Button Sound", board.transform, 300, -850, sfx.SwitchSoundEnabled);
-        sfx.sfxOnGameObject = new[] { Rect("SoundOn", sound.transform).gameObject };
-        sfx.sfxOffGameObject = new[] { Rect("SoundOff", sound.transform).gameObject };
+        sfx.sfxOnGameObject = new[] { Label("SoundOn", sound.transform, 0, "sound on").gameObject };
+        sfx.sfxOffGameObject = new[] { Label("SoundOff", sound.transform, 0, "sound off").gameObject };
         board.guiRectAnims = new[] { top, bottom };
         board.controllsAnims = new[] { shopButton, sound };
         return board;
@@ -198,6 +198,7 @@ public static partial class Scenes
         var top = Panel("Top", board.transform, 700, Dir.up);
         shop.pageLabelTxt = Label("Text PageLabel", top.transform, 100);
         shop.pageMultiplierTxt = Label("Text Multiplier", top.transform, 0);
+        Label("Text Coins", top.transform, 200).gameObject.AddComponent<CoinsDisplay>();
         shop.pageIndicators = Each(4, i => Rect("PageIndicator" + i, top.transform, i * 60 - 90, -100).gameObject);
 
         // The slider stays active under the board, so its items are found while the shop is hidden.

@@ -1,6 +1,9 @@
 // Stand-in for the ad SDK bridge (ADHelper, and ADInterface that PluginsBinding implements). No ad
 // network is reached: an ad "loads" at once when asked for, unless a test has set fill to false,
-// and "plays" at once, reporting through the listener as the SDK would.
+// and "plays" in no time; as with the SDK, what a shown ad reports reaches the listener on a later
+// frame, through the bridge's callback receiver.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public interface ADInterface
@@ -23,16 +26,17 @@ public static class ADHelper
     public static bool fill = true;
 
     static ADInterface listener;
+    static ADCallbacks receiver;
     static bool interstitialLoaded;
     static bool rewardedLoaded;
-    static bool bannerShown;
-
-    public static bool IsBannerShown => bannerShown;
+    /// <summary>Whether a banner shows.</summary>
+    public static bool bannerShown { get; private set; }
 
     public static void Init(ADInterface adListener)
     {
         Debug.Log("ADHelper.Init");
         listener = adListener;
+        receiver = new GameObject("ADHelper").AddComponent<ADCallbacks>();
         interstitialLoaded = rewardedLoaded = false;
         listener.OnSdkInitialized(true, "stand-in");
     }
@@ -63,12 +67,15 @@ public static class ADHelper
         Debug.Log("ADHelper.ShowRewardedVideo: " + (play ? "played" : "failed"));
         if (!play)
         {
-            listener?.OnRewardedAdFailedToDisplay("Rewarded", "no ad loaded");
+            receiver.Post(() => listener.OnRewardedAdFailedToDisplay("Rewarded", "no ad loaded"));
             return false;
         }
-        listener.OnRewardedAdDisplayed("Rewarded");
-        listener.OnRewardedAdReceived("Rewarded");
-        listener.OnRewardedAdClosed("Rewarded");
+        receiver.Post(() =>
+        {
+            listener.OnRewardedAdDisplayed("Rewarded");
+            listener.OnRewardedAdReceived("Rewarded");
+            listener.OnRewardedAdClosed("Rewarded");
+        });
         return true;
     }
 
@@ -79,8 +86,11 @@ public static class ADHelper
         Debug.Log("ADHelper.ShowInterstitial " + placement + ": " + (play ? "played" : "none"));
         if (!play)
             return false;
-        listener.OnInterstitialDisplayed("Interstitial");
-        listener.OnInterstitialDismissed("Interstitial");
+        receiver.Post(() =>
+        {
+            listener.OnInterstitialDisplayed("Interstitial");
+            listener.OnInterstitialDismissed("Interstitial");
+        });
         return true;
     }
 
@@ -98,4 +108,18 @@ public static class ADHelper
     }
 
     public static bool IsReview() => false;
+}
+
+/// <summary>The bridge's callback receiver: hands the ads' reports to the game on the next frame.</summary>
+public class ADCallbacks : MonoBehaviour
+{
+    readonly Queue<Action> pending = new Queue<Action>();
+
+    public void Post(Action report) => pending.Enqueue(report);
+
+    void Update()
+    {
+        while (pending.Count > 0)
+            pending.Dequeue()();
+    }
 }
