@@ -95,6 +95,7 @@ public static partial class Scenes
         {
             var floor = Add<MeshRenderer>("ParkingFloor", circle);
             floor.sharedMaterials = new[] { Mat("ParkingFloor"), Mat("ParkingFloorLit") };
+            floor.sharedMaterials[0].color = Color.gray;
             floor.gameObject.AddComponent<MovingParking>();
         }
         var parking = Add<Parking>("Parking", circle);
