@@ -1,8 +1,8 @@
 // The "Levels" scene: four platforms laid along +z, where cars drive along world z. Each platform
 // has its barrier, spawn point with the queue behind it, win coin places, a train beside the road
-// whose zone reaches over it (a near miss for every passing car), from the second platform a train
-// crossing the road, a parking of 32 places in the 2 x 2 groups Parking.Awake expects, and an
-// organizer past the parking that catches the cars leaving it. A platform is 160 units long, so the
+// whose zone reaches over it (a near miss for every passing car), a train crossing the road, a
+// parking of 32 places in the 2 x 2 groups Parking.Awake expects, and an organizer past the parking
+// that catches the cars leaving it. A platform is 160 units long, so the
 // next platform's queue (60.5 units behind its spawn point) stays clear of this one's organizer.
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,19 +33,17 @@ public static partial class Scenes
         platform.szlaban.glowGreen = Add<SpriteRenderer>("GlowGreen", platform.szlaban.transform);
         platform.winCoinPlaces = new[] { Obj("WinCoin0", t, 0, 0.5f, 6).transform, Obj("WinCoin1", t, 0, 0.5f, 9).transform };
 
-        var trains = new List<Train> { MakeTrain("TrainBeside", t, -5, 14, new Vector3(2.5f, 0, 0), new Vector3(5, 3, 4), new Vector3(5, -0.5f, 0)) };
-        if (index > 0)
-        {
-            Train crossing = MakeTrain("TrainCrossing", t, -14, 22, Vector3.zero, new Vector3(10, 3, 8), new Vector3(0, 2, 0));
-            trains.Add(crossing);
-            var move = platform.gameObject.AddComponent<FallingBallMove>();
-            move.moveType = FallingBallMove.MoveType.loop;
-            move.transToMove = new[] { crossing.transform };
-            move.moveToPointIndex = new[] { 1 };
-            move.pathPoints = new[] { Obj("PathA", t, -14, 1, 22).transform, Obj("PathB", t, 14, 1, 22).transform };
-            move.speed = 5;
-        }
-        platform.trains1 = trains.ToArray();
+        // The first platform's crossing train sets off farther away, so a level's first shots pass
+        // before it comes.
+        float start = index == 0 ? -40 : -14;
+        Train crossing = MakeTrain("TrainCrossing", t, start, 22, 4, Vector3.zero, new Vector3(10, 3, 8), new Vector3(0, 2, 0));
+        var move = platform.gameObject.AddComponent<FallingBallMove>();
+        move.moveType = FallingBallMove.MoveType.loop;
+        move.transToMove = new[] { crossing.transform };
+        move.moveToPointIndex = new[] { 1 };
+        move.pathPoints = new[] { Obj("PathA", t, start, 1, 22).transform, Obj("PathB", t, 14, 1, 22).transform };
+        move.speed = 5;
+        platform.trains1 = new[] { MakeTrain("TrainBeside", t, -5, 14, 2, new Vector3(2.5f, 0, 0), new Vector3(5, 3, 4), new Vector3(5, -0.5f, 0)), crossing };
 
         var aim = Add<BoxCollider>("AimZone", t, 0, 0, 30);
         aim.isTrigger = true;
@@ -70,11 +68,11 @@ public static partial class Scenes
     }
 
     /// <summary>A train box, its near-miss zone, and one coin spot.</summary>
-    static Train MakeTrain(string name, Transform parent, float x, float z, Vector3 zoneCenter, Vector3 zoneSize, Vector3 coinSpot)
+    static Train MakeTrain(string name, Transform parent, float x, float z, float width, Vector3 zoneCenter, Vector3 zoneSize, Vector3 coinSpot)
     {
         var train = Add<Train>(name, parent, x, 1, z);
         var body = train.gameObject.AddComponent<BoxCollider>();
-        body.size = new Vector3(name == "TrainBeside" ? 2 : 4, 3, 4);
+        body.size = new Vector3(width, 3, 4);
         var zone = Add<BoxCollider>("Zone", train.transform);
         zone.isTrigger = true;
         zone.center = zoneCenter;

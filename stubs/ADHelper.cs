@@ -58,7 +58,11 @@ public static class ADHelper
         }
     }
 
-    public static bool HasRewardedVideo() => rewardedLoaded;
+    public static bool HasRewardedVideo()
+    {
+        Debug.Log("ADHelper.HasRewardedVideo: " + rewardedLoaded);
+        return rewardedLoaded;
+    }
 
     public static bool ShowRewardedVideo(string placement)
     {
@@ -107,7 +111,11 @@ public static class ADHelper
         bannerShown = false;
     }
 
-    public static bool IsReview() => false;
+    public static bool IsReview()
+    {
+        Debug.Log("ADHelper.IsReview: false");
+        return false;
+    }
 }
 
 /// <summary>The bridge's callback receiver: hands the ads' reports to the game on the next frame.</summary>

@@ -114,7 +114,7 @@ public class ComponentTests
     [Fact]
     public void TheSceneryChainsAndTheColoursFollowTheLevel()
     {
-        string prefs = Play.Start();
+        Play.Start();
         ScenePrefab[] pieces = Play.Find<ScenePrefabsManager>().scenePrefabs;
         Assert.Equal(new Vector3(0, -63, 80), pieces[0].transform.position);
         for (int i = 1; i < pieces.Length; i++)
@@ -126,7 +126,7 @@ public class ComponentTests
         Assert.Equal(colors.FogColorGameplay(), Camera.main.backgroundColor);
 
         LevelManager.currentLevelID = 4;
-        Play.Start(prefs);
+        Play.Restart();
         Assert.Equal(colors.colors[1].gradientDown, FallingBallColorManager.Instance.bgGradientMaterial.GetColor("_ColorBot"));
     }
 

@@ -41,7 +41,7 @@ public class GameplayTests
     [Fact]
     public void ACarDrivingThroughCoinsCollectsTheirValueTimesItsBodysMultiplier()
     {
-        string prefs = Play.Start();
+        Play.Start();
         CoinsController.Instance.DisableCoins(0);
         Car first = Play.Cars.First(c => c.gameObject.activeSelf && Vector3.Distance(c.transform.position, Play.Platform(0).carSpawnPoint.position) < 0.01f);
         first.SetCarBody(5);
@@ -54,7 +54,7 @@ public class GameplayTests
         Assert.Equal(33, CurrencyManager.Instance.coinsValue);
         Assert.Equal("33", Play.Text("Board_Gameplay", "Text Coins"));
 
-        Play.Start(prefs);
+        Play.Restart();
         Assert.Equal("33", Play.Text("Board_MainMenu", "Text Coins"));
     }
 
@@ -134,7 +134,7 @@ public class GameplayTests
     [Fact]
     public void WinningShowsTheResultsCountsThePointsAndNextStartsLevelTwo()
     {
-        string prefs = Play.Start();
+        Play.Start();
         Play.Do(Play.Win);
         Assert.True(GameManager.Instance.gameWin);
         Assert.Equal(BoardManager.Board.resultScreen, Play.Board);
@@ -144,10 +144,13 @@ public class GameplayTests
         Assert.Equal(misses.ToString(), Play.Text("Board_Result", "Text NearMisses"));
         Assert.Equal(coins.ToString(), Play.Text("Board_Result", "Text Coins"));
         int total = 32 + misses + coins;
-        Play.Do("wait 0.5");
-        int counted = PointsManager.Instance.points;
-        Assert.InRange(counted, 1, total - 1);
-        Play.Do("wait 3");
+        var counted = new HashSet<int>();
+        for (int i = 0; i < 240; i++)
+        {
+            Engine.Step();
+            counted.Add(PointsManager.Instance.points);
+        }
+        Assert.True(counted.Count > 3);
         Assert.Equal(total, PointsManager.Instance.points);
         Assert.Equal(total.ToString(), Play.Text("Board_Result", "Text Score"));
         Assert.Equal(total, PlayerPrefs.GetInt("BestScore"));
@@ -159,7 +162,7 @@ public class GameplayTests
         Assert.True(GameManager.Instance.gameIsRunning);
         Assert.Equal(6, Play.Platform(0).parking.currentParkingPlacesTrans.Length);
 
-        Play.Start(prefs);
+        Play.Restart();
         Assert.Equal("关卡 2", Play.Text("Board_MainMenu", "Text Level"));
         Assert.Empty(Engine.exceptions);
     }

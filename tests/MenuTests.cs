@@ -51,7 +51,7 @@ public class MenuTests
     [Fact]
     public void TheShopPagesBuysARandomCarOfThePageAndGoesBack()
     {
-        string prefs = Play.Start();
+        Play.Start();
         CurrencyManager.Instance.AddCoin(600);
         Play.Do("click Button Shop", "wait 1.5");
         Assert.Equal(BoardManager.Board.shop, Play.Board);
@@ -75,7 +75,7 @@ public class MenuTests
 
         Play.Do("click Button Back", "wait 1.5");
         Assert.Equal(BoardManager.Board.mainMenu, Play.Board);
-        Play.Start(prefs);
+        Play.Restart();
         Assert.True(ShopManager.Instance.IsUnlocked(unlocked[0]));
         Assert.Equal("2/8", Play.Text("Board_MainMenu", "Text ShopCount"));
     }
@@ -95,7 +95,7 @@ public class MenuTests
     [Fact]
     public void SwitchingCarsKeepsAtLeastOneOnAndLastsBetweenRuns()
     {
-        string prefs = Play.Start();
+        Play.Start();
         Play.Do("click Button Shop", "wait 1.5", "click Item 0", "wait 0.5");
         Assert.True(Switch(0).switchEnabled);
 
@@ -107,7 +107,7 @@ public class MenuTests
 
         Play.Do("key Escape", "wait 1.5");
         Assert.Equal(BoardManager.Board.mainMenu, Play.Board);
-        Play.Start(prefs);
+        Play.Restart();
         Assert.False(Switch(0).switchEnabled);
         Assert.True(Switch(3).switchEnabled);
     }
@@ -133,12 +133,12 @@ public class MenuTests
     [Fact]
     public void TheDailyBonusShowsOnALaterDayAndGetPaysIt()
     {
-        string prefs = Play.Start();
+        Play.Start();
         Assert.Equal(BoardManager.Board.mainMenu, Play.Board);
         Assert.Equal("", ObscuredPrefs.GetString("dbr"));
 
         ObscuredPrefs.SetString("dbr", DateTime.Now.Date.AddDays(-1).ToString());
-        Play.Start(prefs);
+        Play.Restart();
         Assert.Equal(BoardManager.Board.dailyBonus, Play.Board);
         Assert.False(CarsCannon.Instance.allowInput);
         Assert.True(DailyBonusManager.Instance.selections[0].activeSelf);
@@ -149,57 +149,57 @@ public class MenuTests
         Assert.Equal(BoardManager.Board.mainMenu, Play.Board);
         Assert.True(CarsCannon.Instance.allowInput);
 
-        Play.Start(prefs);
+        Play.Restart();
         Assert.Equal(BoardManager.Board.mainMenu, Play.Board);
     }
 
     [Fact]
     public void TheDailyBonusGoesInRewardOrderAndEndsAfterTheLast()
     {
-        string prefs = Play.Start();
+        Play.Start();
         ObscuredPrefs.SetInt("dbri", 6);
         ObscuredPrefs.SetString("dbr", DateTime.Now.Date.AddDays(-1).ToString());
-        Play.Start(prefs);
+        Play.Restart();
         Assert.True(DailyBonusManager.Instance.selections[6].activeSelf);
         Play.Do("wait 1", "click Button Get", "wait 2");
         Assert.Equal(500, CurrencyManager.Instance.coinsValue);
         Assert.True(ShopManager.Instance.IsUnlocked(7));
 
         ObscuredPrefs.SetString("dbr", DateTime.Now.Date.AddDays(-1).ToString());
-        Play.Start(prefs);
+        Play.Restart();
         Assert.Equal(BoardManager.Board.mainMenu, Play.Board);
     }
 
     [Fact]
     public void RateMeShowsOnceFromTheFourthLevel()
     {
-        string prefs = Play.Start();
+        Play.Start();
         LevelManager.currentLevelID = 2;
-        Play.Start(prefs);
+        Play.Restart();
         Assert.Equal(BoardManager.Board.mainMenu, Play.Board);
 
         LevelManager.currentLevelID = 3;
-        Play.Start(prefs);
+        Play.Restart();
         Assert.Equal(BoardManager.Board.rateMePopup, Play.Board);
         Play.Do("wait 1", "click Button No", "wait 1");
         Assert.Equal(BoardManager.Board.mainMenu, Play.Board);
         Assert.True(CarsCannon.Instance.allowInput);
 
-        Play.Start(prefs);
+        Play.Restart();
         Assert.Equal(BoardManager.Board.mainMenu, Play.Board);
     }
 
     [Fact]
     public void TheSoundSwitchSilencesEffectsAndLastsBetweenRuns()
     {
-        string prefs = Play.Start();
+        Play.Start();
         Play.Do("click Button Sound");
         Assert.True(Play.Active("SoundOff"));
         Assert.False(Play.Active("SoundOn"));
         FallingBallSfxManager.Instance.PlaySound(FallingBallSfxManager.ClipType.coin);
         Assert.False(Coin.isPlaying);
 
-        Play.Start(prefs);
+        Play.Restart();
         Assert.True(Play.Active("SoundOff"));
         Play.Do("click Button Sound");
         Assert.True(Play.Active("SoundOn"));

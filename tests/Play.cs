@@ -1,5 +1,5 @@
-// Test helper: starts the game through the host's own scene builders and start command, with its
-// prefs in a file of the test's own, and plays it through Engine.
+// Test helper: starts the game through the host's own scene builders, with the prefs in a file of
+// the tests' own, and plays it through the host's commands and Engine.
 using System;
 using System.IO;
 using UnityEngine;
@@ -10,19 +10,25 @@ using Xunit;
 
 public static class Play
 {
-    /// <summary>A fresh start: a new prefs file unless one is given, the ad stand-in's fill, the
-    /// scenes built, run to the menu.</summary>
-    public static string Start(string prefs = null, float seconds = 3f, bool fill = true)
+    static readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "game-tests-prefs.txt");
+
+    /// <summary>A first start: no prefs, the ad stand-in's fill, the scenes built, run to the menu.</summary>
+    public static void Start(float seconds = 3f, bool fill = true) => Boot(false, seconds, fill);
+
+    /// <summary>The program started again: the prefs of the last run are kept.</summary>
+    public static void Restart(float seconds = 3f) => Boot(true, seconds, true);
+
+    static void Boot(bool keepPrefs, float seconds, bool fill)
     {
-        prefs ??= Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
-        Environment.SetEnvironmentVariable("PLAYER_PREFS", prefs);
+        Environment.SetEnvironmentVariable("PLAYER_PREFS", PrefsFile);
         Engine.Reset();
+        if (!keepPrefs)
+            PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(1);
         ADHelper.fill = fill;
         Scenes.Register();
         SceneManager.LoadScene("Main");
         Engine.Run(seconds);
-        return prefs;
     }
 
     /// <summary>From the menu: both cars of the first platform, until the second platform takes input.</summary>

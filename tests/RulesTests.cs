@@ -30,7 +30,7 @@ public class RulesTests
     [Fact]
     public void CoinTotalIsKeptBetweenRunsButThisRunsCountsAreNot()
     {
-        string prefs = Play.Start();
+        Play.Start();
         CurrencyManager.Instance.AddCoin(30, true);
         CurrencyManager.Instance.AddCoin(20);
         CurrencyManager.Instance.SpendCoint(5);
@@ -40,7 +40,7 @@ public class RulesTests
         Assert.Equal(1, CurrencyManager.Instance.currentMisses);
         Assert.Equal("45", Play.Text("Board_MainMenu", "Text Coins"));
 
-        Play.Start(prefs);
+        Play.Restart();
         Assert.Equal(45, CurrencyManager.Instance.coinsValue);
         Assert.Equal(0, CurrencyManager.Instance.currentCoins);
         Assert.Equal("45", Play.Text("Board_MainMenu", "Text Coins"));

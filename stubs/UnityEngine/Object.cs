@@ -32,7 +32,6 @@ namespace UnityEngine
         internal Object CloneAsset() => (Object)MemberwiseClone();
 
         public static void Destroy(Object obj) => Engine.Destroy(obj);
-        public static Object Instantiate(Object original) => Engine.Instantiate(original);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original);
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => Engine.FindObjectOfType(type);
@@ -46,7 +45,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
         {

@@ -17,7 +17,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
     }
 
-    public enum KeyCode { None, Space, Escape, Return, A, B, C, D, E, F, Q, R, S, W }
+    public enum KeyCode { None, Space, Escape, E }
 
     /// <summary>Reads what the host set through Engine.</summary>
     public static class Input
@@ -127,8 +127,7 @@ namespace UnityEngine
         public static void DeleteAll()
         {
             Prefs.Clear();
-            if (File.Exists(FilePath))
-                File.Delete(FilePath);
+            File.Delete(FilePath);
         }
     }
 }
