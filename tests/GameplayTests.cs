@@ -123,7 +123,7 @@ public class GameplayTests
         Assert.Equal(1, CurrencyManager.Instance.currentMisses);
         Assert.True(Play.Active("NearMiss"));
 
-        Play.Do("tap", "wait 5.25", "wait 4.45");
+        Play.Do("wait 0.2", "tap", "wait 10");
         int misses = CurrencyManager.Instance.currentMisses;
         Play.Do("tap", "wait 1");
         Assert.Equal(1, CarsCannon.Instance.crashedCars);
