@@ -15,7 +15,7 @@ public static partial class Scenes
     static void BuildMain()
     {
         var game = Add<GameManager>("GameManager");
-        var currency = Add<CurrencyManager>("CurrencyManager");
+        Add<CurrencyManager>("CurrencyManager");
         var boards = Add<BoardManager>("BoardManager");
         var levels = Add<LevelManager>("LevelManager");
         var sfx = Add<FallingBallSfxManager>("SfxManager");
