@@ -69,7 +69,13 @@ public class StartTests
         Engine.Step();
         Assert.False(platform.szlaban.glowGreen.enabled);
 
-        Engine.Run(2.5f);
+        // Past the aim zone the first car turns toward its place while it drives on.
+        Engine.Run(0.5f);
+        Car first = Play.Cars.First(c => c.used && c.transform.position.z > 32);
+        Assert.Equal(Car.State.forward, first.state);
+        Assert.True(Quaternion.Angle(Quaternion.identity, first.transform.rotation) > 1);
+
+        Engine.Run(2f);
         Assert.Equal(2, parked.Count);
         Assert.Equal(platform.parking.currentParkingPlacesTrans[0].position, parked[0].pos);
         Assert.Equal(platform.parking.currentParkingPlacesTrans[1].position, parked[1].pos);
