@@ -152,7 +152,7 @@ namespace UnityEngine
             contacts2D.Clear();
         }
 
-        static bool Live(Component c) => !c.destroyed && c.gameObject.activeInHierarchy;
+        internal static bool Live(Component c) => !c.destroyed && c.gameObject.activeInHierarchy;
 
         /// <summary>Moves the bodies, then sends the messages of the pairs that start to overlap.</summary>
         internal static void Step(float dt)
@@ -347,7 +347,7 @@ namespace UnityEngine
             int steps = distance > 0 ? (int)Math.Ceiling(distance / Math.Max(radius * 0.5f, 0.01f)) : 0;
             foreach (Component c in Engine.Components)
             {
-                if (!(c is Collider2D col) || !col.enabled || col.destroyed || !col.gameObject.activeInHierarchy)
+                if (!(c is Collider2D col) || !col.enabled || !Physics.Live(col))
                     continue;
                 Box box = col.Bounds;
                 for (int i = 0; i <= steps; i++)
