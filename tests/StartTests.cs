@@ -28,20 +28,20 @@ public class StartTests
     }
 
     [Fact]
-    public void ATapStartsTheRunOutsideTheIgnoredBandWhileTheFirstBarrierGlows()
+    public void ATapStartsTheRunOutsideTheIgnoredBandEvenAfterAReleaseClosedTheBarrier()
     {
         Play.Start();
         Engine.mousePosition = new Vector3(540, Screen.height * 0.25f, 0);
         Engine.SetMouseButton(true);
         Engine.Run(0.2f);
         Assert.Equal(BoardManager.Board.mainMenu, Play.Board);
-
-        Play.Platform(0).szlaban.Close();
-        Engine.mousePosition = new Vector3(540, Screen.height * 0.5f, 0);
+        Engine.SetMouseButton(false);
         Engine.Run(0.2f);
-        Assert.Equal(BoardManager.Board.mainMenu, Play.Board);
 
-        Play.Platform(0).szlaban.Open();
+        Engine.mousePosition = new Vector3(540, Screen.height * 0.5f, 0);
+        Engine.SetMouseButton(true);
+        Engine.Step();
+        Engine.SetMouseButton(false);
         Engine.Step();
         Assert.Equal(BoardManager.Board.gameplay, Play.Board);
         Assert.True(GameManager.Instance.gameIsRunning);
