@@ -280,7 +280,6 @@ public static partial class Scenes
         var top = Panel("Top", board.transform, 800, Dir.up);
         Label("Text Coins", top.transform, 100).gameObject.AddComponent<CoinsDisplay>();
         levels.levelStepsFill = UI<Image>("Fill", top.transform);
-        levels.fillTrans = levels.levelStepsFill.transform;
         levels.levelStepsFillTriggers = new[] { 0f, 1f / 3, 2f / 3, 1f };
         levels.chunkIndicators = Each(4, i => Rect("Indicator" + i, top.transform, i * 200 - 300, -60).gameObject);
         levels.specialChunkIndicator = Rect("IndicatorSpecial", top.transform, 500, -60).gameObject;
@@ -315,7 +314,6 @@ public static partial class Scenes
         ButtonAt("Button Next", bottom.transform, 0, -50, result.Button_HideResultScreen);
         result.newItemObject = Panel("NewItem", board.transform, -300, Dir.right, true);
         result.newItemImage = UI<Image>("NewItemImage", result.newItemObject.transform);
-        result.newBallImage = UI<Image>("NewBallImage", result.newItemObject.transform, 100);
         result.showDoubleCoinsObject = Panel("DoubleCoins", board.transform, -300, Dir.right, true);
         Button doubleCoins = ButtonAt("Button DoubleCoins", result.showDoubleCoinsObject.transform, 0, 0, result.Button_DoubleCoinsForVideo);
         result.doubleCoinsButtonValueTxt = Label("Text DoubleValue", doubleCoins.transform, 0);

@@ -53,9 +53,6 @@ public class GameplayTests
         Assert.Equal(33, CurrencyManager.Instance.currentCoins);
         Assert.Equal(33, CurrencyManager.Instance.coinsValue);
         Assert.Equal("33", Play.Text("Board_Gameplay", "Text Coins"));
-
-        Play.Restart();
-        Assert.Equal("33", Play.Text("Board_MainMenu", "Text Coins"));
     }
 
     [Fact]

@@ -612,8 +612,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return time >= co.resumeTime - Epsilon;
                 case WaitForSecondsRealtime _: return unscaledTime >= co.resumeTime - Epsilon;
-                case AsyncOperation op: return op.isDone;
-                case Coroutine other: return other.finished;
                 default: return frame > co.lastFrame;
             }
         }
@@ -706,19 +704,7 @@ namespace UnityEngine
             }
         }
 
-        internal static Object Instantiate(Object original)
-        {
-            if (original is GameObject go)
-                return Clone(go, out _);
-            if (original is Component c)
-            {
-                Clone(c.gameObject, out var map);
-                return map[c];
-            }
-            Object copy = original.CloneAsset();
-            copy.name = original.name + "(Clone)";
-            return copy;
-        }
+        internal static Object Instantiate(Object original) => Clone((GameObject)original, out _);
 
         /// <summary>
         /// Copies the hierarchy; references into it are pointed at their counterparts. The clone is a

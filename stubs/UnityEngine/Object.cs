@@ -29,8 +29,6 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        internal Object CloneAsset() => (Object)MemberwiseClone();
-
         public static void Destroy(Object obj) => Engine.Destroy(obj);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original);
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));

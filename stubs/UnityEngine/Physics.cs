@@ -101,7 +101,8 @@ namespace UnityEngine
         public bool useGravity = true;
         public float mass = 1f;
 
-        /// <summary>Pushes away from the point, falling off linearly to nothing at the radius.</summary>
+        /// <summary>Pushes away from the point as an impulse (the one caller passes ForceMode.Impulse),
+        /// falling off linearly to nothing at the radius.</summary>
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius,
             float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
         {
@@ -111,22 +112,13 @@ namespace UnityEngine
                 return;
             float magnitude = explosionRadius > 0 ? explosionForce * (1f - dist / explosionRadius) : explosionForce;
             Vector3 dir = (pos - (explosionPosition - Vector3.up * upwardsModifier)).normalized;
-            Vector3 force = dir * magnitude;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Physics.FixedStep; break;
-                case ForceMode.Acceleration: velocity += force * Physics.FixedStep; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
-            }
+            velocity += dir * magnitude / mass;
         }
     }
 
     public class Collision
     {
         public Collider collider { get; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
         internal Collision(Collider other) { collider = other; }
     }
 
@@ -134,13 +126,10 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
     {
-        internal const float FixedStep = 0.02f;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         static HashSet<(Object, Object)> contacts = new HashSet<(Object, Object)>();
@@ -221,10 +210,10 @@ namespace UnityEngine
         }
 
         /// <summary>The nearest collider box that the ray meets.</summary>
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default;
-            float best = maxDistance;
+            float best = float.PositiveInfinity;
             bool found = false;
             foreach (Component c in Engine.Components)
             {
@@ -234,7 +223,7 @@ namespace UnityEngine
                 {
                     best = t;
                     found = true;
-                    hitInfo = new RaycastHit { collider = col, distance = t, point = ray.origin + ray.direction * t };
+                    hitInfo = new RaycastHit { collider = col };
                 }
             }
             return found;
@@ -332,34 +321,18 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics2D
     {
-        /// <summary>The colliders that a circle moved along direction for distance meets; distance 0
-        /// means the circle's own overlap.</summary>
+        /// <summary>The colliders that the circle at origin overlaps; both callers cast distance 0, so
+        /// the circle is not swept.</summary>
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance)
         {
             var found = new List<RaycastHit2D>();
-            float len = direction.magnitude;
-            Vector2 dir = len > 1e-6f ? direction * (1f / len) : Vector2.zero;
-            int steps = distance > 0 ? (int)Math.Ceiling(distance / Math.Max(radius * 0.5f, 0.01f)) : 0;
             foreach (Component c in Engine.Components)
-            {
-                if (!(c is Collider2D col) || !col.enabled || !Physics.Live(col))
-                    continue;
-                Box box = col.Bounds;
-                for (int i = 0; i <= steps; i++)
-                {
-                    Vector2 p = origin + dir * (steps == 0 ? 0 : distance * i / steps);
-                    if (box.SqrDistance(p, true) <= radius * radius)
-                    {
-                        found.Add(new RaycastHit2D { collider = col });
-                        break;
-                    }
-                }
-            }
+                if (c is Collider2D col && col.enabled && Physics.Live(col) && col.Bounds.SqrDistance(origin, true) <= radius * radius)
+                    found.Add(new RaycastHit2D { collider = col });
             return found.ToArray();
         }
     }

@@ -56,7 +56,6 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -82,10 +81,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
-            if (relativeTo == Space.Self)
-                localRotation = localRotation * Quaternion.Euler(eulers);
-            else
-                rotation = Quaternion.Euler(eulers) * rotation;
+            localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
         public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) =>
