@@ -12,6 +12,8 @@ public static partial class Scenes
     static readonly int[] PageMultiplier = { 1, 2, 3, 5 }, PagePrice = { 500, 1000, 2000, 5000 };
     const int ShopItems = 8;
 
+    static int PageOf(int id) => Array.FindLastIndex(PageMin, min => id >= min);
+
     static void BuildMain()
     {
         var game = Add<GameManager>("GameManager");
@@ -124,7 +126,7 @@ public static partial class Scenes
             carBody.capsuleColliderHeight = 4;
             carBody.capsuleColliderRadius = 1;
             carBody.disabledBodyParent = disabled;
-            carBody.myCoinMultiplier = PageMultiplier[Array.FindLastIndex(PageMin, min => id >= min)];
+            carBody.myCoinMultiplier = PageMultiplier[PageOf(id)];
         }
         cannon.firstCarObject = car.gameObject;
     }
@@ -209,7 +211,7 @@ public static partial class Scenes
         shop.pageMaxID = PageMax;
         shop.pageMultiplier = PageMultiplier;
         shop.pageUnlockRandomPrice = PagePrice;
-        shop.carsPrices = Each(ShopItems, id => id == 0 ? 0 : PagePrice[Array.FindLastIndex(PageMin, min => id >= min)]);
+        shop.carsPrices = Each(ShopItems, id => id == 0 ? 0 : PagePrice[PageOf(id)]);
         shop.shopItemSprites = Each(ShopItems, id => Blank());
         shop.enabledFieldColor = Color.white;
         shop.disabledFieldColor = Color.gray;
@@ -219,7 +221,7 @@ public static partial class Scenes
         Transform[] pages = Each(4, p => (Transform)Rect("Page" + p, shop.sliderTrans, 1080 * p, 0, 1080, 600));
         shop.sliderItemsInOrderID = Each(ShopItems, id =>
         {
-            int page = Array.FindLastIndex(PageMin, min => id >= min);
+            int page = PageOf(id);
             Transform item = ButtonAt("Item " + id, pages[page], (id - PageMin[page]) * 320 - 320, 0, () => shop.Button_ItemOnSlider(id)).transform;
             UI<Image>("Bg", item);
             UI<Image>("Item", item);

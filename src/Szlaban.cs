@@ -11,7 +11,7 @@ public class Szlaban : MonoBehaviour
 	// until the next frame and a tap can still start the run.
 	void Update()
 	{
-		if(BoardManager.Instance != null && BoardManager.Instance.CurrentBoardIs(BoardManager.Board.mainMenu))
+		if(BoardManager.Instance.CurrentBoardIs(BoardManager.Board.mainMenu))
 			Open();
 	}
 

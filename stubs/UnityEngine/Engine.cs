@@ -704,16 +704,16 @@ namespace UnityEngine
             }
         }
 
-        internal static Object Instantiate(Object original) => Clone((GameObject)original, out _);
+        internal static Object Instantiate(Object original) => Clone((GameObject)original);
 
         /// <summary>
         /// Copies the hierarchy; references into it are pointed at their counterparts. The clone is a
         /// root at the original's world pose, and wakes once it is whole.
         /// </summary>
-        static GameObject Clone(GameObject source, out Dictionary<Object, Object> map)
+        static GameObject Clone(GameObject source)
         {
             holdDepth++;
-            map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component from, Component to)>();
             GameObject root = CloneTree(source.transform, null, map, pairs);
             foreach (var (from, to) in pairs)
