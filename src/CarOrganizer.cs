@@ -32,9 +32,6 @@ public class CarOrganizer : MonoBehaviour
 	{
 	}
 
-	/// <summary>
-	/// Uses the cached trans field, which is only set once the Trans property has been read.
-	/// </summary>
 	void OnTriggerEnter(Collider c)
 	{
 		Car car = c.GetComponent<Car>();
@@ -44,7 +41,7 @@ public class CarOrganizer : MonoBehaviour
 			{
 				// Hands the car the next chunk index, myChunk + 1, so it drives on toward the
 				// following platform.
-				car.LerpToTransform(trans, myChunk + 1);
+				car.LerpToTransform(Trans, myChunk + 1);
 			}
 		}
 	}

@@ -92,6 +92,8 @@ public class Coin : MonoBehaviour
 		// Calls Awake directly so a coin that was never activated still caches its children; the
 		// awaked flag makes this run once.
 		Awake();
+		// A coin reused while its pickup animation still runs must not be hidden when it ends.
+		StopCoroutine("PickUpCor");
 		
 		chunkID = _chunkID;
 		x10 = _x10;

@@ -53,6 +53,11 @@ public class GameplayTests
         Assert.Equal(33, CurrencyManager.Instance.currentCoins);
         Assert.Equal(33, CurrencyManager.Instance.coinsValue);
         Assert.Equal("33", Play.Text("Board_Gameplay", "Text Coins"));
+
+        // A coin placed again while its pickup animation runs stays where it is put.
+        free[1].Init(new Vector3(30, 0.5f, 24), 0, false, 0);
+        Play.Do("wait 2");
+        Assert.True(free[1].used && free[1].gameObject.activeSelf);
     }
 
     [Fact]
