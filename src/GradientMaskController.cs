@@ -55,16 +55,19 @@ public class GradientMaskController : MonoBehaviour
     }
 
     /// <summary>
-    /// Replays the current state so the fade picks up the new gradient colours.
+    /// Replays the current state so the fade picks up the new gradient colours; the flag is
+    /// flipped first, so the call passes its guard.
     /// </summary>
     void HandleColorChange()
     {
         if (show)
         {
+            show = false;
             ShowDimmer();
         } else
         {
 
+            show = true;
             HideDimmer();
         }
     }

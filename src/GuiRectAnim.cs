@@ -111,8 +111,10 @@ public class GuiRectAnim : MonoBehaviour ,IShowable {
 				gameObject.SetActive(false);
 			}
 		}
-		// Starts idle; Show or Hide re-enable the component to drive Update.
-		enabled = false;
+		// Starts idle, unless the entrance animation began above; Show or Hide re-enable the
+		// component to drive Update.
+		if (!showShowAnimAtAwake)
+			enabled = false;
 	}
 
     /// <summary>
@@ -176,7 +178,8 @@ public class GuiRectAnim : MonoBehaviour ,IShowable {
 			myButton.interactable = false;
 		}
 		Hide();
-		transform.Translate(hidePos);
+		trans.localPosition = hidePosLocal;
+		enabled = false;
 		if (disableObjectOnHide) {
 			gameObject.SetActive(false);
 		}

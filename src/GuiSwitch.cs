@@ -32,7 +32,7 @@ public class GuiSwitch : MonoBehaviour {
 	public float switchSpeed = 4f;
 
 	/// <summary>
-	/// Initialises lazily on the first Enable or Disable call and starts hard-off.
+	/// Initialises lazily on the first Enable, Disable or Update and starts hard-off.
 	/// </summary>
 	private void Init(){
 		trans = transform;
@@ -48,6 +48,9 @@ public class GuiSwitch : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
+		if (!initialised) {
+			Init ();
+		}
 		if (switchEnabled) {
 			switchFactor += Time.unscaledDeltaTime * switchSpeed;
 			// Update stops itself once the factor passes either end. The Lerp calls clamp the

@@ -13,6 +13,8 @@ public class ComponentTests
     public void BoardsSlideAndFadeAndTheirButtonsWaitForTheSlide()
     {
         Play.Start(seconds: 1.25f);
+        var shopTop = Canvas("Board_Shop/Top").GetComponent<GuiRectAnim>();
+        Assert.Equal(shopTop.hidePosLocal, shopTop.transform.localPosition);
         var top = Canvas("Board_MainMenu/Top").GetComponent<GuiRectAnim>();
         Button shop = GameObject.Find("Button Shop").GetComponent<Button>();
         Assert.NotEqual(top.showPosLocal, top.transform.localPosition);
@@ -31,6 +33,15 @@ public class ComponentTests
         Play.Do("click Button Back", "wait 2");
         Assert.False(dimmer.enabled);
         Assert.False(Canvas("Board_Shop/Top").gameObject.activeSelf);
+
+        var entering = new GameObject("Entering", typeof(RectTransform));
+        entering.SetActive(false);
+        entering.transform.SetParent(GameObject.Find("Canvas").transform, false);
+        var enteringAnim = entering.AddComponent<GuiRectAnim>();
+        enteringAnim.showShowAnimAtAwake = true;
+        entering.SetActive(true);
+        Play.Do("wait 2");
+        Assert.Equal(Vector3.zero, entering.transform.localPosition);
     }
 
     [Fact]
@@ -63,6 +74,12 @@ public class ComponentTests
         Play.Do("wait 10");
         Assert.Equal(1f, buy.localScale.x);
         Assert.False(buy.Find("Shine").gameObject.activeSelf);
+
+        var untouched = new GameObject("Untouched", typeof(RectTransform), typeof(Image), typeof(GuiSwitch));
+        new GameObject("Handle", typeof(RectTransform), typeof(Image)).transform.SetParent(untouched.transform, false);
+        Play.Do("wait 0.5");
+        Assert.False(untouched.GetComponent<GuiSwitch>().enabled);
+        Assert.Empty(Engine.exceptions);
     }
 
     [Fact]
@@ -114,12 +131,15 @@ public class ComponentTests
     [Fact]
     public void TheSceneryChainsAndTheColoursFollowTheLevel()
     {
-        Play.Start();
+        Play.Start(seconds: 0.1f);
+        var colors = FallingBallColorManager.Instance;
+        Color dimmer = GameObject.Find("GradientMask").GetComponent<SpriteRenderer>().material.GetColor("_ColorTop");
+        Assert.Equal(colors.colors[0].gradientUp.g, dimmer.g);
+        Engine.Run(2.9f);
         ScenePrefab[] pieces = Play.Find<ScenePrefabsManager>().scenePrefabs;
         Assert.Equal(new Vector3(0, -63, 80), pieces[0].transform.position);
         for (int i = 1; i < pieces.Length; i++)
             Assert.Equal(pieces[i - 1].endTrans.position, pieces[i].transform.position, new VectorNear(0.01f));
-        var colors = FallingBallColorManager.Instance;
         Assert.Equal(colors.colors[0].gradientUp, colors.bgGradientMaterial.GetColor("_ColorTop"));
         Assert.Equal(colors.FogColorMainMenu(), Camera.main.backgroundColor);
         Play.Do("tap");
