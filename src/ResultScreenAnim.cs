@@ -64,7 +64,9 @@ public class ResultScreenAnim : MonoBehaviour {
 				PointsManager.Instance.points += interval;
 				misses -= interval;
 			}
-			if (addingPoints && cars <= disableAnimTrigger) {
+			// The pulse ends once the near misses and coins still to add come to 5 * interval or
+			// less; with no near misses it ends when the counting does.
+			if (addingPoints && misses + coins <= disableAnimTrigger) {
 				addingPoints = false;
 			}
 			scoreTxt.text = PointsManager.Instance.points.ToString ();
@@ -86,6 +88,7 @@ public class ResultScreenAnim : MonoBehaviour {
 			pitch += 0.0075f;
 			yield return new WaitForSecondsRealtime (0.05f);
 		}
+		addingPoints = false;
 
 		// A best score is saved only when it is strictly higher, so a tie plays no animation.
 		if (PlayerPrefs.GetInt("BestScore", 0) < PointsManager.Instance.points) {

@@ -73,12 +73,23 @@ public class RulesTests
     }
 
     [Fact]
-    public void ABestScoreIsSavedOnlyWhenHigher()
+    public void ABestScoreIsSavedOnlyWhenHigherAndACountWithoutNearMissesEndsInTheScaleUp()
     {
         Play.Start();
         PlayerPrefs.SetInt("BestScore", 100000);
+        foreach (LevelPlatform platform in Play.Find<ScenePrefabsManager>().levelPlatforms)
+            foreach (Train train in platform.trains1)
+                train.transform.Find("Zone").GetComponent<Collider>().enabled = false;
         Play.Do(Play.Win);
-        Play.Do("wait 4");
+        Transform score = ResultScreenController.Instance.resultScreenAnim.scoreTrans[0];
+        float peak = 0;
+        for (int i = 0; i < 240; i++)
+        {
+            Engine.Step();
+            peak = Math.Max(peak, score.localScale.x);
+        }
+        Assert.Equal(0, CurrencyManager.Instance.currentMisses);
+        Assert.InRange(peak, 1.2f, 1.3f);
         Assert.True(PointsManager.Instance.points > 32);
         Assert.Equal(100000, PlayerPrefs.GetInt("BestScore"));
     }
