@@ -231,8 +231,8 @@ public class ShopManager : MonoBehaviour
 
     /// <summary>
     /// Waits 0.2 s of real time after a toggle. Despite its name, isAnyEnabled stays true only when
-    /// no switch is on, and then the last toggled item is switched back on so at least one skin
-    /// stays enabled.
+    /// no switch is on, and then the last toggled item is switched back on, and saved so, so at
+    /// least one skin stays enabled.
     /// </summary>
     IEnumerator CheckIfAnyCarIsEnabled(int lastEnabledCarID)
     {
@@ -250,6 +250,7 @@ public class ShopManager : MonoBehaviour
         if (isAnyEnabled)
         {
             shopSwitches[lastEnabledCarID].Enable();
+            ObscuredPrefs.SetInt("sis" + lastEnabledCarID, 1);
         }
     }
 
@@ -603,6 +604,8 @@ public class ShopManager : MonoBehaviour
     public int GetUnlockedRandomCarID(bool onlyEnabled = true)
     {
         if (!initialized) Init();
+        if (unlockedCarIDsMask == null)
+            UpdateUnlockedItems();
         int rand = 0;
         int counter = 0;
         do

@@ -88,6 +88,13 @@ public class OtherComponentsTests
         Play.Do("wait 0.6");
         Assert.True(later.IsMarked);
         Assert.Equal(1, PointsManager.Instance.points);
+
+        // A lone ball made bigger is back to its size when the level loads again.
+        ball.Bigger();
+        LevelManager.Instance.ReloadLevel();
+        Play.Do("wait 1");
+        Assert.False(ball.bigger);
+        Assert.Equal(Vector3.one, ball.transform.localScale);
     }
 
     [Fact]
