@@ -589,16 +589,14 @@ public class CarsCannon : MonoBehaviour
 
 	public bool IsInQueueOrQueueIsFull(Car car)
 	{
-		// Returns true when every slot is null, so an empty queue counts as full.
+		// The queue is full when no slot is null.
 		bool full = true;
 		for(int i=0; i<carsQueueCount; i++)
 		{
-			if(carsQueue[i]!=null)
-			{
+			if(carsQueue[i]==null)
 				full = false;
-				if(carsQueue[i]==car)
-					return true;
-			}
+			else if(carsQueue[i]==car)
+				return true;
 		}
 
 		return full;

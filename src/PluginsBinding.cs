@@ -246,6 +246,7 @@ public class PluginsBinding : MonoBehaviour, ADInterface {
       Debug.Log("[GalmeLor] ShowVideo ::: bonus = " + bonus + ", variant = " + videoVariants[(int)bonus]);
     }
     bonusType = bonus;
+    waitForVideoOrOfferWallResponse = true;
     Debug.Log("显示视频...........");
     bool val = ADHelper.ShowRewardedVideo("");
     
