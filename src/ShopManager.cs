@@ -231,7 +231,7 @@ public class ShopManager : MonoBehaviour
 
     /// <summary>
     /// Waits 0.2 s of real time after a toggle. Despite its name, isAnyEnabled stays true only when
-    /// no switch is on, and then the last toggled item is switched back on, and saved so, so at
+    /// no switch is on, and then the last toggled item is switched back on and saved as on, so at
     /// least one skin stays enabled.
     /// </summary>
     IEnumerator CheckIfAnyCarIsEnabled(int lastEnabledCarID)
