@@ -156,7 +156,7 @@ public class CarsCannon : MonoBehaviour
 				carsBufor[i]=firstCarObject.GetComponent<Car>();
 			else
 			{
-				carsBufor[i]=((GameObject)Instantiate(firstCarObject)).GetComponent<Car>();
+				carsBufor[i]=Instantiate(firstCarObject).GetComponent<Car>();
 				carsBufor[i].transform.parent = transform;
 
 			}

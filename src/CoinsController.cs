@@ -64,7 +64,7 @@ public class CoinsController : MonoBehaviour
             }
             else
             {
-                coinsBufor[i] = (Instantiate(firstCoinObject) as GameObject).GetComponent<Coin>();
+                coinsBufor[i] = Instantiate(firstCoinObject).GetComponent<Coin>();
                 coinsBufor[i].transform.parent = myTransform;
                 coinsBufor[i].transform.localPosition = homePos;
             }

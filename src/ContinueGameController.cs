@@ -101,7 +101,7 @@ public class ContinueGameController : MonoBehaviour
         ScenePrefabsManager spm = FindObjectOfType<ScenePrefabsManager>();
 
         // Parked share as a percentage, e.g. 12 of 40 cars shows 30%.
-        float p = ( (float)CarsCannon.Instance.GetParkedCars() / (float)spm.GetCarsAmountInAllPlatform() * 100.0f );
+        float p = ( (float)CarsCannon.Instance.GetParkedCars() / spm.GetCarsAmountInAllPlatform() * 100.0f );
 
         parkedTxt.text = "完成进度 " + Mathf.RoundToInt(p) + "%";
         levelTxt.text = "关卡 " + (LevelManager.currentLevelID + 1);

@@ -339,7 +339,7 @@ public class GameManager : MonoBehaviour
                 }
 
                 // 2.25 * ratio - 3, e.g. 16:9 gives 2.25 * 1.778 - 3 = 1.0, and 4:3 gives 0.0.
-                screenProportiesNormalizedFactor = 2.25f * ((float)width / (float)height) - 3f;
+                screenProportiesNormalizedFactor = 2.25f * ((float)width / height) - 3f;
             }
             return screenProportiesNormalizedFactor;
         }

@@ -16,7 +16,7 @@ public class GuiImageAnim : MonoBehaviour
     float tmpTime;
     float deltaTime;
 
-    new Image image;
+    Image image;
     Button button;
 
     Color showColor;

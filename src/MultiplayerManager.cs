@@ -34,7 +34,7 @@ public class MultiplayerManager : MonoBehaviour {
       if (i == 0) {
         labels[i] = lbl0.GetComponent<MultiplayerLabel>();
       } else {
-        GameObject instLbl = (GameObject)Instantiate(lbl0);
+        GameObject instLbl = Instantiate(lbl0);
         instLbl.transform.parent = transform;
         labels[i] = instLbl.GetComponent<MultiplayerLabel>();
       }

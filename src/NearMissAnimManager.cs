@@ -48,7 +48,7 @@ public class NearMissAnimManager : MonoBehaviour {
         txtsBufor[i] = firstObject.GetComponent<NearMissTxtAnim>();
         localPos = txtsBufor[i].transform.localPosition;
       } else {
-        GameObject instObj = (GameObject)Instantiate(firstObject);
+        GameObject instObj = Instantiate(firstObject);
         txtsBufor[i] = instObj.GetComponent<NearMissTxtAnim>();
         txtsBufor[i].transform.parent = parent;
         txtsBufor[i].transform.localPosition = localPos;

@@ -28,9 +28,9 @@ public class ResultScreenAnim : MonoBehaviour {
 		bool showDailyReward = LevelManager.currentLevelID == 0; 
 		bestScoreAnim.HideImmediately ();
 		resultScreenParticles.Enable ();
-		int misses = (int)CurrencyManager.Instance.currentMisses;
+		int misses = CurrencyManager.Instance.currentMisses;
 		int cars = CarsCannon.Instance.GetParkedCars();
-		int coins = (int) CurrencyManager.Instance.currentCoins;
+		int coins = CurrencyManager.Instance.currentCoins;
 		float pitch = 0.9f;
 		int interval = 10;
 		addingPoints = true;

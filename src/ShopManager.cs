@@ -263,7 +263,7 @@ public class ShopManager : MonoBehaviour
 
     public void ButtonBuyRandom()
     {
-        if ((int)CurrencyManager.Instance.coinsValue >= pageUnlockRandomPrice[(int)currentShopPage] && blockShopButtons == false)
+        if (CurrencyManager.Instance.coinsValue >= pageUnlockRandomPrice[(int)currentShopPage] && blockShopButtons == false)
         {
             // Buttons are blocked and coins are spent before the lottery starts, so a second tap
             // can't pay twice. LotteryRandomCor clears the block when it finishes.
@@ -319,7 +319,7 @@ public class ShopManager : MonoBehaviour
                 pitch += 0.05f;
                 // The curve is sampled from 0 to 1 across the flashes. With 20 flashes, step i
                 // reads the curve at i/19.
-                yield return new WaitForSecondsRealtime(lotteryTimes.Evaluate((float)i / (float)(lotteryBlinks - 1)));
+                yield return new WaitForSecondsRealtime(lotteryTimes.Evaluate((float)i / (lotteryBlinks - 1)));
             }
 
             // Only the field colour is reset. The item image keeps its flash colour until Unlock
@@ -433,7 +433,7 @@ public class ShopManager : MonoBehaviour
 
         // Turns the nearest position index into a lerp factor. With four positions, index 2 gives
         // 2/3, about 0.667.
-        return (float)bestID / (float)(sliderTransPoss.Length - 1);
+        return (float)bestID / (sliderTransPoss.Length - 1);
     }
 
 
@@ -563,7 +563,7 @@ public class ShopManager : MonoBehaviour
         pageUnlockRandomButtonTxt.text = currentUnlockRandomPrice.ToString();
         pageUnlockRandomShadowButtonTxt.text = pageUnlockRandomButtonTxt.text;
 
-        bool interactable = currentUnlockRandomPrice <= (int)CurrencyManager.Instance.coinsValue;
+        bool interactable = currentUnlockRandomPrice <= CurrencyManager.Instance.coinsValue;
 
         buyRandomButton.interactable = interactable;
 
