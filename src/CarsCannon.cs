@@ -384,7 +384,6 @@ public class CarsCannon : MonoBehaviour
 
 	public int GetParkedCars()
 	{
-		int parkedCars = this.parkedCars;
 		if(GameManager.Instance.gameWin)
 			return parkedCars;
 		else

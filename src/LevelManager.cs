@@ -158,7 +158,6 @@ public class LevelManager : MonoBehaviour {
 				GameManager.Instance.allowTapToDrive = true;
 			}
 
-			float tmpTime = Time.unscaledTime;
 			AsyncOperation asyncLoadLevel = SceneManager.LoadSceneAsync("Levels", LoadSceneMode.Additive);
 			if(OnLevelLoadStarts!=null)
 				OnLevelLoadStarts();

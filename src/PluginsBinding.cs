@@ -216,8 +216,7 @@ public class PluginsBinding : MonoBehaviour, ADInterface {
   /// <returns></returns>
   public bool ShowBanner() {
     Debug.Log("显示banner..........");
-    bool val = ADHelper.ShowBanner();
-    return val;
+    return ADHelper.ShowBanner();
   }
 
   public void HideBanner() {
@@ -248,9 +247,7 @@ public class PluginsBinding : MonoBehaviour, ADInterface {
     bonusType = bonus;
     waitForVideoOrOfferWallResponse = true;
     Debug.Log("显示视频...........");
-    bool val = ADHelper.ShowRewardedVideo("");
-    
-    return val;
+    return ADHelper.ShowRewardedVideo("");
   }
   
   /// <summary>
