@@ -21,7 +21,7 @@ public class BoardManager : MonoBehaviour
         rateMePopup         = 8,
 	}
 
-    private Vector3 m_result_screen_taptext_pos_norma = Vector3.zero;
+    private Vector3 m_result_screen_taptext_pos_normal = Vector3.zero;
     private Vector3 m_result_screen_taptext_pos_below = Vector3.zero;
 
 	static BoardManager instance;
@@ -80,10 +80,10 @@ public class BoardManager : MonoBehaviour
                 m_tapText = boardAnim.transform.Find("BottomContent/TapText");
                 // The rest position is captured once, and zero means not yet taken. Example:
                 // localPosition (0,-300,0) gives normal (0,-260,0) and below (0,-440,0).
-                if (m_result_screen_taptext_pos_norma == Vector3.zero)
+                if (m_result_screen_taptext_pos_normal == Vector3.zero)
                 {
-                    m_result_screen_taptext_pos_norma = m_tapText.localPosition + new Vector3(0, 40, 0);
-                    m_result_screen_taptext_pos_below = m_result_screen_taptext_pos_norma - new Vector3(0, 180, 0);
+                    m_result_screen_taptext_pos_normal = m_tapText.localPosition + new Vector3(0, 40, 0);
+                    m_result_screen_taptext_pos_below = m_result_screen_taptext_pos_normal - new Vector3(0, 180, 0);
                 }
 
                 bool bNeedLag = !ADHelper.IsReview();
@@ -98,7 +98,7 @@ public class BoardManager : MonoBehaviour
                 }
                 else
                 {
-                    m_tapText.localPosition = m_result_screen_taptext_pos_norma;
+                    m_tapText.localPosition = m_result_screen_taptext_pos_normal;
                     Invoke("ShowBannerAd", .5f);
                 }
             }
@@ -118,9 +118,9 @@ public class BoardManager : MonoBehaviour
 
     private void ResetTapText()
     {
-        if (m_result_screen_taptext_pos_norma != Vector3.zero && m_tapText != null)
+        if (m_result_screen_taptext_pos_normal != Vector3.zero && m_tapText != null)
         {
-            m_tapText.transform.localPosition = m_result_screen_taptext_pos_norma;
+            m_tapText.transform.localPosition = m_result_screen_taptext_pos_normal;
             m_tapText = null;
         }
     }

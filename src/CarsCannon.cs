@@ -312,7 +312,7 @@ public class CarsCannon : MonoBehaviour
 			// While tapping inside the cooldown, one shot is queued for the moment the cooldown
 			// ends instead of being dropped. A fresh tap resets the pitch, and holding the button
 			// keeps raising it.
-			if(nextShowTime<Time.time)
+			if(nextShotTime<Time.time)
 			{
 				shootCarPitch = 1;
 				ShootCar();
@@ -320,14 +320,14 @@ public class CarsCannon : MonoBehaviour
 			else
 			{
 				CancelInvoke("ShootCar");
-				Invoke("ShootCar", nextShowTime-Time.time);
+				Invoke("ShootCar", nextShotTime-Time.time);
 			}
 		}
 		else
 		{
 			if(Input.GetMouseButton(0))
 			{
-				if(nextShowTime<Time.time)
+				if(nextShotTime<Time.time)
 				{
 					ShootCar();
 				}
@@ -335,7 +335,7 @@ public class CarsCannon : MonoBehaviour
 		}
 	}
 
-	private float nextShowTime;
+	private float nextShotTime;
 	private int parkedCars;
 	public int crashedCars;
 
@@ -343,7 +343,7 @@ public class CarsCannon : MonoBehaviour
 	{
 		// The cooldown is set before the early return, so a tap with no free spot still waits
 		// shotInterval.
-		nextShowTime = Time.time + shotInterval;
+		nextShotTime = Time.time + shotInterval;
 
 		Transform targetTrans = null;
 		try

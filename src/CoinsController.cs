@@ -133,19 +133,19 @@ public class CoinsController : MonoBehaviour
                     // Each train helper spot gets a coin with roughly even odds.
                     if(Random.Range(0,1.0f) > 0.5f)
                     {
-                        Transform okp = spm.levelPlatforms[i].trains1[tIndex].GetCoinPosHelperA();
-                        if(okp != null)
+                        Transform coinPos = spm.levelPlatforms[i].trains1[tIndex].GetCoinPosHelperA();
+                        if(coinPos != null)
                         {
-                            GetCoin().Init(okp, true, i);
+                            GetCoin().Init(coinPos, true, i);
                         }
                     }
 
                     if(Random.Range(0,1.0f) > 0.5f)
                     {
-                        Transform okp = spm.levelPlatforms[i].trains1[tIndex].GetCoinPosHelperB();
-                        if(okp != null)
+                        Transform coinPos = spm.levelPlatforms[i].trains1[tIndex].GetCoinPosHelperB();
+                        if(coinPos != null)
                         {
-                            GetCoin().Init(okp, true, i);
+                            GetCoin().Init(coinPos, true, i);
                         }
                     }
                 }
@@ -154,24 +154,24 @@ public class CoinsController : MonoBehaviour
 
         // Share of parking places that get a coin: 0.2 below level 10, 0.3 from 10, 0.4 from 20,
         // 0.5 from 30.
-        float hRate = 0.2f;
+        float coinRate = 0.2f;
 
         if(LevelManager.currentLevelID >= 30)
         {
-            hRate = 0.5f;
+            coinRate = 0.5f;
         }
         else if(LevelManager.currentLevelID >= 20)
         {
-            hRate = 0.4f;
+            coinRate = 0.4f;
         }
         else if(LevelManager.currentLevelID >= 10)
         {
-            hRate = 0.3f;
+            coinRate = 0.3f;
         }
 
         // E.g. 25 places at 0.3 gives RoundToInt(7.5) = 8 coins. The share never exceeds 0.5, so
         // free places remain to draw from. With no places this is 0.
-        int randomCoinsPerChunk = Mathf.RoundToInt(all * hRate);
+        int randomCoinsPerChunk = Mathf.RoundToInt(all * coinRate);
 
         bool[] excluded = new bool[all];
 

@@ -101,9 +101,9 @@ public class ContinueGameController : MonoBehaviour
         ScenePrefabsManager spm = FindObjectOfType<ScenePrefabsManager>();
 
         // Parked share as a percentage, e.g. 12 of 40 cars shows 30%.
-        float p = ( (float)CarsCannon.Instance.GetParkedCars() / spm.GetCarsAmountInAllPlatform() * 100.0f );
+        float parkedPercent = ( (float)CarsCannon.Instance.GetParkedCars() / spm.GetCarsAmountInAllPlatform() * 100.0f );
 
-        parkedTxt.text = "完成进度 " + Mathf.RoundToInt(p) + "%";
+        parkedTxt.text = "完成进度 " + Mathf.RoundToInt(parkedPercent) + "%";
         levelTxt.text = "关卡 " + (LevelManager.currentLevelID + 1);
 
         // The normal position is captured on the first show, and the lowered one sits 180 units

@@ -78,18 +78,18 @@ public class FallingBallMove : MonoBehaviour {
 	}
 
 	private void SynchroniseDistance (int transIndex) {
-		Vector3 tmpVector;
+		Vector3 offset;
 		// Places this object back at its stored distance from the next one along their current
 		// direction.
-		tmpVector = (transToMove [GetNextIndex(transIndex)].position - transToMove [transIndex].position).normalized * distanceToNext [transIndex];
-		transToMove [transIndex].position = transToMove [GetNextIndex(transIndex)].position + tmpVector;
+		offset = (transToMove [GetNextIndex(transIndex)].position - transToMove [transIndex].position).normalized * distanceToNext [transIndex];
+		transToMove [transIndex].position = transToMove [GetNextIndex(transIndex)].position + offset;
 
-		float tmpFloat = Mathf.Abs (Vector3.Distance (transToMove [GetNextIndex (transIndex)].position, transToMove [GetNextIndex (GetNextIndex (transIndex))].position) - distanceToNext [GetNextIndex (transIndex)]);
+		float nextGapError = Mathf.Abs (Vector3.Distance (transToMove [GetNextIndex (transIndex)].position, transToMove [GetNextIndex (GetNextIndex (transIndex))].position) - distanceToNext [GetNextIndex (transIndex)]);
 		// Also corrects the next object when its gap drifts more than 0.5 units.
-		if (tmpFloat > 0.5f) {
-			Debug.LogError ("dist next to nextnext: " + tmpFloat);
-			tmpVector = (transToMove [GetNextIndex (GetNextIndex (transIndex))].position - transToMove [GetNextIndex (transIndex)].position).normalized * distanceToNext [GetNextIndex (transIndex)];
-			transToMove [GetNextIndex(transIndex)].position = transToMove [GetNextIndex (GetNextIndex (transIndex))].position + tmpVector;
+		if (nextGapError > 0.5f) {
+			Debug.LogError ("dist next to nextnext: " + nextGapError);
+			offset = (transToMove [GetNextIndex (GetNextIndex (transIndex))].position - transToMove [GetNextIndex (transIndex)].position).normalized * distanceToNext [GetNextIndex (transIndex)];
+			transToMove [GetNextIndex(transIndex)].position = transToMove [GetNextIndex (GetNextIndex (transIndex))].position + offset;
 		}
 	}
 }

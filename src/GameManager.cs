@@ -351,26 +351,26 @@ public class GameManager : MonoBehaviour
         // With one ball there is no choice, so the current one is kept.
         if (balls.Count > 1)
         {
-            float y = float.MaxValue;
+            float minY = float.MaxValue;
             float maxY = float.MinValue;
 
             for (int i = 0; i < balls.Count; i++)
             {
                 if (balls[i].IsInGame())
                 {
-                    float tmpY = balls[i].trans.position.y;
+                    float ballY = balls[i].trans.position.y;
                     // In bonus levels the highest ball in game becomes active; otherwise the
                     // lowest one does.
                     if (LevelManager.IsBonus())
                     {
-                        if (tmpY > maxY) {
-                            maxY = tmpY;
+                        if (ballY > maxY) {
+                            maxY = ballY;
                             currentActiveBall = balls[i];
                         }
                     }
-                    else if (tmpY < y)
+                    else if (ballY < minY)
                     {
-                        y = tmpY;
+                        minY = ballY;
                         currentActiveBall = balls[i];
                     }
                 }

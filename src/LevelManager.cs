@@ -256,15 +256,15 @@ public class LevelManager : MonoBehaviour {
 		}
 	}
 
-	IEnumerator SetNextChunkIndicatorCor(float f1){
+	IEnumerator SetNextChunkIndicatorCor(float targetFill){
 		float factor = 0;
 		float speed = 4;
-		float f2 = levelStepsFill.fillAmount;
+		float startFill = levelStepsFill.fillAmount;
 		do
 		{         
 			
 			factor+=Time.unscaledDeltaTime*speed;
-			levelStepsFill.fillAmount = Mathf.Lerp(f2, f1,factor);
+			levelStepsFill.fillAmount = Mathf.Lerp(startFill, targetFill,factor);
 			yield return null;
 		} while (factor<1);
 	}

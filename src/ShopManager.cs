@@ -230,27 +230,26 @@ public class ShopManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits 0.2 s of real time after a toggle. Despite its name, isAnyEnabled stays true only when
-    /// no switch is on, and then the last toggled item is switched back on and saved as on, so at
-    /// least one skin stays enabled.
+    /// Waits 0.2 s of real time after a toggle. When no switch is on, the last toggled item is
+    /// switched back on and saved as on, so at least one skin stays enabled.
     /// </summary>
-    IEnumerator CheckIfAnyCarIsEnabled(int lastEnabledCarID)
+    IEnumerator CheckIfAnyCarIsEnabled(int lastToggledCarID)
     {
         yield return new WaitForSecondsRealtime(0.2f);
-        bool isAnyEnabled = true;
+        bool noneEnabled = true;
         for (int i = 0; i < shopSwitches.Length; i++)
         {
             if (shopSwitches[i].switchEnabled)
             {
-                isAnyEnabled = false;
+                noneEnabled = false;
                 break;
             }
         }
 
-        if (isAnyEnabled)
+        if (noneEnabled)
         {
-            shopSwitches[lastEnabledCarID].Enable();
-            ObscuredPrefs.SetInt("sis" + lastEnabledCarID, 1);
+            shopSwitches[lastToggledCarID].Enable();
+            ObscuredPrefs.SetInt("sis" + lastToggledCarID, 1);
         }
     }
 
