@@ -82,13 +82,13 @@ public class FallingBallObstacle : MonoBehaviour
 				// speed.
 				if (currentPos.x >= maxPosX) {
 					currentPos.x = maxPosX;
-					currentSpeedX = 0f - Mathf.Abs (currentSpeedX);
+					currentSpeedX = -Mathf.Abs (currentSpeedX);
 					// The trail turns to the new direction smoothly by lerping toward a mirrored
 					// scale.
 					trailParentTargetScale = new Vector3 (-1f, 1f, 1f);
 				} else {
-					if (currentPos.x <= 0f - maxPosX) {
-						currentPos.x = 0f - maxPosX;
+					if (currentPos.x <= -maxPosX) {
+						currentPos.x = -maxPosX;
 						currentSpeedX = Mathf.Abs (currentSpeedX);
 						trailParentTargetScale = new Vector3 (1f, 1f, 1f);
 					}
@@ -100,12 +100,12 @@ public class FallingBallObstacle : MonoBehaviour
 
 			if (currentPos.x >= maxPosX) {
 				currentPos.x = maxPosX;
-				currentSpeedX = 0f - Mathf.Abs (currentSpeedX);
+				currentSpeedX = -Mathf.Abs (currentSpeedX);
 				// The 2D sprite flips straight away by mirroring the X scale.
 				trans.localScale = new Vector3 (-1f, 1f, 1f);
 			} else {
-				if (currentPos.x <= 0f - maxPosX) {
-					currentPos.x = 0f - maxPosX;
+				if (currentPos.x <= -maxPosX) {
+					currentPos.x = -maxPosX;
 					currentSpeedX = Mathf.Abs (currentSpeedX);
 					trans.localScale = new Vector3 (1f, 1f, 1f);
 				}

@@ -57,10 +57,10 @@ public class FallingBallPowerup : MonoBehaviour {
 
 			if (currentPos.x >= maxPosX) {
 				currentPos.x = maxPosX;
-				currentSpeedX = 0f - Mathf.Abs (currentSpeedX);
+				currentSpeedX = -Mathf.Abs (currentSpeedX);
 			} else {
-				if (currentPos.x <= 0f - maxPosX) {
-					currentPos.x = 0f - maxPosX;
+				if (currentPos.x <= -maxPosX) {
+					currentPos.x = -maxPosX;
 					currentSpeedX = Mathf.Abs (currentSpeedX);
 				}
 			}
@@ -73,7 +73,7 @@ public class FallingBallPowerup : MonoBehaviour {
 		factor += factorDelta * Time.deltaTime;
 		if (factor >= 1f) {
 			factor = 1f;
-			factorDelta = 0f - Mathf.Abs (factorDelta);
+			factorDelta = -Mathf.Abs (factorDelta);
 		} else {
 			if (factor <= 0f) {
 				factor = 0f;
