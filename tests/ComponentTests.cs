@@ -1,4 +1,4 @@
-// Job 17: the components of the game's scenes.
+// The components of the game's scenes.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

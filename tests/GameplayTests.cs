@@ -1,4 +1,4 @@
-// Jobs 4-10: platform done, coins, crash, continue, restart, near miss, win.
+// Gameplay: platform done, coins, crash, continue, restart, near miss, win.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 11-16: double coins, shop, daily bonus, rate me, sound switch, ads.
+// Menus: double coins, shop, daily bonus, rate me, sound switch, ads.
 using System;
 using System.IO;
 using System.Linq;

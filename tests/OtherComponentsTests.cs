@@ -1,4 +1,4 @@
-// Job 18: the components in src/ that the game's scenes do not use, each placed in a scene of the
+// The components in src/ that the game's scenes do not use, each placed in a scene of the
 // stand-in (the game's own, started, where they need its managers).
 using System;
 using System.Linq;

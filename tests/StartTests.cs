@@ -1,4 +1,4 @@
-// Jobs 1-3: the start, tap to play, shooting cars.
+// The start, tap to play, shooting cars.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
