@@ -13,8 +13,8 @@ public class GuiImageAnim : MonoBehaviour
     public float speed = 0.5f;
     public float zakladka = 0.01f;
 
-    float tmpTime;
-    float deltaTime;
+    float startTime;
+    float elapsedTime;
 
     Image image;
     Button button;
@@ -80,7 +80,7 @@ public class GuiImageAnim : MonoBehaviour
         // fade out.
         if (button)
             button.interactable = true;
-        tmpTime = Time.realtimeSinceStartup;
+        startTime = Time.realtimeSinceStartup;
         show = true;
         enabled = true;
         image.enabled = true;
@@ -107,7 +107,7 @@ public class GuiImageAnim : MonoBehaviour
             Awake();
         if (button)
             button.interactable = false;
-        tmpTime = Time.realtimeSinceStartup;
+        startTime = Time.realtimeSinceStartup;
         show = false;
         enabled = true;
     }
@@ -130,14 +130,14 @@ public class GuiImageAnim : MonoBehaviour
     {
         // Time since the fade started, not since the last frame; since it grows, each step moves
         // the colour further toward the target and speeds the fade up.
-        deltaTime = Time.realtimeSinceStartup - tmpTime;
+        elapsedTime = Time.realtimeSinceStartup - startTime;
 
         if (show)
         {
             // Within 0.03 alpha the colour snaps to the target and Update turns itself off.
             if (Mathf.Abs(showColor.a-image.color.a) > 0.03f) //it is place after refresh
             {
-                image.color = Color.Lerp(image.color, showColor, deltaTime * speed);
+                image.color = Color.Lerp(image.color, showColor, elapsedTime * speed);
             }
             else
             {
@@ -151,7 +151,7 @@ public class GuiImageAnim : MonoBehaviour
         {
             if (Mathf.Abs(hideColor.a - image.color.a) > 0.03f) //it is place after refresh
             {
-                image.color = Color.Lerp(image.color, hideColor, deltaTime * speed);
+                image.color = Color.Lerp(image.color, hideColor, elapsedTime * speed);
             } else
             {
                 image.color = hideColor;

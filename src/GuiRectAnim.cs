@@ -49,8 +49,8 @@ public class GuiRectAnim : MonoBehaviour ,IShowable {
 	private RectTransform trans;
     private RectTransform canvasRect;
     public float speed = 0.5f;
-	private float tmpTime;
-    private float deltaTime;
+	private float startTime;
+    private float elapsedTime;
 
 	[HideInInspector]
     public bool dontChangeButton;
@@ -249,7 +249,7 @@ public class GuiRectAnim : MonoBehaviour ,IShowable {
 		if (myButton != null && !dontChangeButton) {
 			myButton.interactable = false;
 		}
-		tmpTime = Time.realtimeSinceStartup;
+		startTime = Time.realtimeSinceStartup;
 		show = true;
 		enabled = true;
 		if (disableObjectOnHide) {
@@ -327,7 +327,7 @@ public class GuiRectAnim : MonoBehaviour ,IShowable {
         // Recomputed on every hide, so a resized canvas still gives a fully off-screen target.
         UpdateHidePos();
 
-		tmpTime = Time.realtimeSinceStartup;
+		startTime = Time.realtimeSinceStartup;
 		show = false;
 		enabled = true;
         if (onComplete != null)
@@ -341,12 +341,12 @@ public class GuiRectAnim : MonoBehaviour ,IShowable {
         // Real time since the move began, so the Lerp factor grows each frame and ignores
         // Time.timeScale. With speed 0.5 the factor reaches 1, landing on the target, after two
         // seconds at most.
-        deltaTime = Time.realtimeSinceStartup - tmpTime;
+        elapsedTime = Time.realtimeSinceStartup - startTime;
         if (show){
 			// Within 0.03 units the panel snaps to the target and stops, so the move ends without
 			// waiting for the factor to reach 1.
 			if ((Vector3.Distance(trans.localPosition, showPosLocal) > 0.03f)){
-                trans.localPosition = Vector3.Lerp(trans.localPosition, showPosLocal, deltaTime*speed);
+                trans.localPosition = Vector3.Lerp(trans.localPosition, showPosLocal, elapsedTime*speed);
 			}else{
 				trans.localPosition = showPosLocal;
 				enabled = false;
@@ -364,7 +364,7 @@ public class GuiRectAnim : MonoBehaviour ,IShowable {
             {
                 if ((Vector3.Distance(trans.localPosition, oppositeHidePosLocal) > 0.03f))
                 {
-                    trans.localPosition = Vector3.Lerp(trans.localPosition, oppositeHidePosLocal, deltaTime * speed);
+                    trans.localPosition = Vector3.Lerp(trans.localPosition, oppositeHidePosLocal, elapsedTime * speed);
                 }
                 else
                 {
@@ -380,7 +380,7 @@ public class GuiRectAnim : MonoBehaviour ,IShowable {
             {
                 if ((Vector3.Distance(trans.localPosition, hidePosLocal) > 0.03f))
                 {
-                    trans.localPosition = Vector3.Lerp(trans.localPosition, hidePosLocal, deltaTime * speed);
+                    trans.localPosition = Vector3.Lerp(trans.localPosition, hidePosLocal, elapsedTime * speed);
                 }
                 else
                 {
